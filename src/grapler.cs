@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class grapler : MonoBehaviour
+{
+    public bool grappling;
+}

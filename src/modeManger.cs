@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class modeManger : MonoBehaviour
+{
+    public bool PlayMode;
+}
