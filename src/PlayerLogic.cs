@@ -128,7 +128,7 @@ public class PlayerLogic : MonoBehaviour
                 movementspeedAdd = 0f;
                 SpeedPowerUpActive = false;
                 Debug.Log("Speed boost deactivated!");
-                speedBoostTimer = 3f;
+                speedBoostTimer = 4f;
             }
         }
         if(starpowerupactive)
