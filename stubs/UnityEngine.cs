@@ -151,7 +151,7 @@ public class Component : Object
     // Calls the method of that name, public or not, on each MonoBehaviour of the object.
     public void SendMessage(string methodName)
     {
-        foreach (Component component in gameObject.components.ToArray())
+        foreach (Component component in gameObject.components)
         {
             MethodInfo method = component.GetType().GetMethod(methodName,
                 BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
