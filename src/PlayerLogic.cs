@@ -181,7 +181,7 @@ public class PlayerLogic : MonoBehaviour
                     // Calculate the horizontal velocity based on input and max move speed
                     float horizontalVelocity = horizontalSpeed * maxMoveSpeed;
                     // Apply velocity to the Rigidbody
-                    rb.velocity = new Vector2(horizontalVelocity - Time.deltaTime * 10, rb.velocity.y);
+                    rb.velocity = new Vector2(horizontalVelocity, rb.velocity.y);
                 }
             }
             

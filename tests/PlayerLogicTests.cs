@@ -57,10 +57,12 @@ public class PlayerLogicTests
         Program.Frame("at=2,5");
         Program.Frame("right");
         Assert.Equal(1.9f, player.maxMoveSpeed, 4);
-        Assert.Equal(0.9f, Velocity.x, 4);
+        Assert.Equal(1.9f, Velocity.x, 4);
         Program.Frame("edit left");
         Program.Frame("grapple left");
-        Assert.Equal(0.9f, Velocity.x, 4);
+        Assert.Equal(1.9f, Velocity.x, 4);
+        Program.Frame("");
+        Assert.Equal(0f, Velocity.x);
         Run(20, "right");
         float steered = Velocity.x;
         Program.Frame("left");
@@ -90,8 +92,8 @@ public class PlayerLogicTests
         Assert.Contains("vel=0.00,0.00", state);
         Assert.Contains("anim=Running,Attack1", state);
         Program.Frame("at=2,3");
-        Assert.DoesNotContain("Attack1", Program.Frame("x"));
-        Assert.Equal(-1f, Velocity.x, 4);
+        Assert.DoesNotContain("Attack1", Program.Frame("right x"));
+        Assert.Equal(1.9f, Velocity.x, 4);
     }
 
     [Fact]
