@@ -271,7 +271,7 @@ public class PlayerLogic : MonoBehaviour
     {
         // Play the attack animation and stop the player
         playeranimator.SetTrigger("Attack1");
-        rb.velocity = new Vector2(0,0);
+        rb.velocity = Vector2.zero;
         
     }
 
